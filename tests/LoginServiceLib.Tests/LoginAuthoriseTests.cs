@@ -1,5 +1,6 @@
 using System.Configuration;
 using System.Linq;
+using LoginServiceLib.Example;
 using Xunit;
 
 namespace LoginServiceLib.Tests

@@ -3,7 +3,7 @@ using System.IO;
 using System.Web;
 using System.Web.Hosting;
 
-namespace LoginServiceLib.Tests
+namespace LoginServiceLib.Example
 {
     /// <summary>
     /// 网站宿主的一部分：如 Mono 的 ASP.NET 宿主一样登记应用目录（其 web.config 提供 appSettings），
