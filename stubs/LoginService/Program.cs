@@ -122,8 +122,10 @@ public class AuthoriseService
     {
         CheckSignature(digest, signature);
         Person p = People.FirstOrDefault(x => x.Person_ID == personId);
+        if (p != null && p.Menus.TryGetValue(menuId ?? "", out FJQX))
+            return true;
         FJQX = "0000";
-        return p != null && p.Menus.TryGetValue(menuId ?? "", out FJQX);
+        return false;
     }
 
     [OperationContract]
