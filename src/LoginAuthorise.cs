@@ -18,7 +18,7 @@ namespace LoginServiceLib
         /// <returns></returns>
         public static Result Login(string uid,string pwd,string securityCode)
         {
-            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToString().ToUpper();
+            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToUpper();
             if (testmodel == "TRUE")
             {
                 return new Result() { IsAuthorise = true, IsLogin = true, Msg = "", Token = "BAF5AC6AEF550A1CC2E28E39A5DE396B", Person_ID = "1", RYDM = "1", Person_name = "测试不连库", LogOutUrl = "", securityCode = "", CurrentStoreNo = "1", grpIdList = new List<string>() { "1", "2", "3" }, storeInfoList = new List<StoreInfo>() { new StoreInfo() { storeName = "西安店",storeNo="1",fdlxdm="1",srvid_hs="1",wlzxbh="1"},new StoreInfo() { storeName = "咸阳店", storeNo = "2", fdlxdm = "1", srvid_hs = "1", wlzxbh = "1" } } };
@@ -117,7 +117,7 @@ namespace LoginServiceLib
         /// <returns></returns>
         public static Result CheckLogin(string token)
         {
-            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToString().ToUpper();
+            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToUpper();
             if (testmodel == "TRUE")
             {
                 return new Result() { IsAuthorise = true, IsLogin = true, Msg = "", Token = "BAF5AC6AEF550A1CC2E28E39A5DE396B", Person_ID = "1", RYDM = "1", Person_name = "测试不连库", LogOutUrl = "", securityCode = "", CurrentStoreNo="1",grpIdList = new List<string>() { "1", "2", "3" }, storeInfoList = new List<StoreInfo>() { new StoreInfo() { storeName = "西安店", storeNo = "1", fdlxdm = "1", srvid_hs = "1", wlzxbh = "1" }, new StoreInfo() { storeName = "咸阳店", storeNo = "2", fdlxdm = "1", srvid_hs = "1", wlzxbh = "1" } } };
@@ -169,7 +169,7 @@ namespace LoginServiceLib
         /// <returns></returns>
         public static Result CheckMenuAuthorise(string token, string menuId)
         {
-            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToString().ToUpper();
+            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToUpper();
             if (testmodel == "TRUE")
             {
                 return new Result() { IsAuthorise = true, IsLogin = true, Msg = "", Token = "BAF5AC6AEF550A1CC2E28E39A5DE396B", Person_ID = "1", RYDM = "1", Person_name = "测试不连库", LogOutUrl = "", securityCode = "", CurrentStoreNo = "1", grpIdList = new List<string>() { "1", "2", "3" }, storeInfoList = new List<StoreInfo>() { new StoreInfo() { storeName = "西安店", storeNo = "1", fdlxdm = "1", srvid_hs = "1", wlzxbh = "1" },new StoreInfo() { storeName = "咸阳店", storeNo = "2", fdlxdm = "1", srvid_hs = "1", wlzxbh = "1" } } };
@@ -222,7 +222,7 @@ namespace LoginServiceLib
         /// <returns></returns>
         public static bool CheckMenuAuthoriseByPersonId(string personId, string menuId)
         {
-            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToString().ToUpper();
+            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToUpper();
             if (testmodel == "TRUE")
             {
                 return true;
@@ -246,7 +246,7 @@ namespace LoginServiceLib
         /// <returns></returns>
         public static bool CheckMenuAuthoriseByPersonId(string personId, string menuId,ref string FJQX)
         {
-            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToString().ToUpper();
+            string testmodel = ConfigurationManager.AppSettings["testmodel"] == null ? "FALSE" : ConfigurationManager.AppSettings["testmodel"].ToUpper();
             if (testmodel == "TRUE")
             {
                 FJQX = "1111";
