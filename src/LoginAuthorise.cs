@@ -310,7 +310,7 @@ namespace LoginServiceLib
                     return result;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return result;
             }
@@ -336,7 +336,7 @@ namespace LoginServiceLib
                     return result;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return result;
             }
@@ -361,7 +361,7 @@ namespace LoginServiceLib
                     return result;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return result;
             }
@@ -386,7 +386,7 @@ namespace LoginServiceLib
                     return result;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return result;
             }
@@ -411,7 +411,7 @@ namespace LoginServiceLib
                     return result;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return result;
             }
@@ -434,7 +434,7 @@ namespace LoginServiceLib
                     return dt;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return null;
             }
@@ -478,7 +478,7 @@ namespace LoginServiceLib
                     return systemLicense;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return null;
             }
