@@ -430,8 +430,7 @@ namespace LoginServiceLib
                     string digest = "tzl";
                     string signature = Security.HmacSha1EnCryp(digest);
                     string strClientsJson = serviceClient.GetLoginSession(digest, signature);
-                    var dt = Newtonsoft.Json.JsonConvert.DeserializeObject(strClientsJson, typeof(System.Data.DataTable), timeFormat) as System.Data.DataTable;
-                    return dt;
+                    return Newtonsoft.Json.JsonConvert.DeserializeObject(strClientsJson, typeof(System.Data.DataTable), timeFormat) as System.Data.DataTable;
                 }
             }
             catch (Exception)

@@ -111,8 +111,7 @@ namespace LoginServiceLib
             CryptoStream cs = new CryptoStream(Stream.Null, hmacsha1, CryptoStreamMode.Write);
             cs.Write(contentBytes, 0, contentBytes.Length);
             cs.Close();
-            String result = Convert.ToBase64String(hmacsha1.Hash);
-            return result;
+            return Convert.ToBase64String(hmacsha1.Hash);
         }
     }
 }
